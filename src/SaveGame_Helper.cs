@@ -174,12 +174,7 @@ public class SaveGame_Helper
 		PlayerPrefs.SetInt("Last played level ID", LevelManager.Instance.levelID);
 		PlayerPrefs.SetInt("Player Score", PlayerManager.Instance.CurrentScore);
 		PlayerPrefs.SetInt("Last Unlocked Level", PlayerManager.Instance.lastUnlockedLevel);
-		// Stored barrels are only overwritten once the key exists. On the first save the key is
-		// set to 0 regardless of the in-memory count, so that count is lost until the next save.
-		if (PlayerPrefs.HasKey("BarrelsDestroyed"))
-			PlayerPrefs.SetInt("BarrelsDestroyed", PlayerManager.Instance.BarrelsDestroyed);
-		else
-			PlayerPrefs.SetInt("BarrelsDestroyed", 0);
+		PlayerPrefs.SetInt("BarrelsDestroyed", PlayerManager.Instance.BarrelsDestroyed);
 		PlayerPrefs.Save();
 		Debug.Log("Player data saved!");
 	}
@@ -312,8 +307,10 @@ public class SaveGame_Helper
 	public static void ReportToSocial()
 	{
 		LevelStats.Instance.ReportScore(PlayerManager.Instance.TotalKills, "KillLeaderboard");
-		// The KD board is fed total kills, the same value as the kill board.
-		LevelStats.Instance.ReportScore(PlayerManager.Instance.TotalKills, "KDLeaderboard");
+		// The KD board gets kills over deaths, with zero deaths counted as one, as in ShowStats.
+		int totalDeaths = PlayerManager.Instance.TotalDeaths;
+		if (totalDeaths == 0) totalDeaths = 1;
+		LevelStats.Instance.ReportScore(PlayerManager.Instance.TotalKills / totalDeaths, "KDLeaderboard");
 
 		// Percent toward each tier is barrels / threshold * 100, cast to long with truncation. For
 		// example, 30 barrels gives 120 for Blow_I and 12 for Blow_II. Values past 100 are passed

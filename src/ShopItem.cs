@@ -95,15 +95,15 @@ public class ShopItem : MonoBehaviour
 
 		//turn the gun on in the save file
 		Debug.Log("SHOP ITENZ: " + Name + "_unlocked TRUEZ***");
-		// Two keys are written: one by the weapon object's name and one by this item's Name.
-		// GetUnlockWeapon reads by this transform's name, so that name must match Name.
+		// Two keys are written: one by the weapon object's name and one by this item's Name,
+		// which GetUnlockWeapon reads.
 		PlayerPrefs.SetInt(weaponData.transform.name + "IsAvailable",1);
 		PlayerPrefs.SetInt(Name + "_unlocked", 1);
 		PlayerPrefs.Save();
 	}
 
 	public bool GetUnlockWeapon() {
-		if(PlayerPrefs.GetInt(transform.name + "_unlocked") == 1)
+		if(PlayerPrefs.GetInt(Name + "_unlocked") == 1)
 			return true;
 		else
 			return false;

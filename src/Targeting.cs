@@ -61,7 +61,7 @@ public class Targeting : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (PlayerManager.state != PlayerManager.PlayerState.Normal) {
+		if (PlayerManager.state != PlayerManager.PlayerState.Playing) {
 			if(targetEnemyList.Count > 0)
 				targetEnemyList.Clear();
 			Crosshair.enabled = false;

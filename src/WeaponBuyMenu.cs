@@ -70,6 +70,9 @@ public class WeaponBuyMenu : MonoBehaviour {
 		if(audio)
 			audio.clip = BuySound;
 
+		origionalTextColor = CashText.material.color;
+		redTextColor = Color.red;
+
 		UIEventListener.Get(permaEquip.gameObject).onClick += OnPermaEquip;
 		UIEventListener.Get(buyButton.gameObject).onClick += OnBuy;
 		UIEventListener.Get(backButton.gameObject).onClick += OnBack;

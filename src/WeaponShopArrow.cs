@@ -37,5 +37,6 @@ public bool Forward = true;
 	}
 
 	void OnActionButton() {
+		WeaponShopSelection.Instance.StepClass(Forward);
 	}
 }

@@ -298,24 +298,13 @@ public class WeaponShopSelection : MonoBehaviour
 					if (t.position.x > touchDownX + 10 && !scrolling)
 					{
 						scrolling = true;
-						
-						if (activeClassID > 0)
-						{
-							CurrentPreviewPosition = ClassPreviewPositions[--activeClassID];
-						}
-						SetSwipeArrows();
-						
+						StepClass(false);
 					}
 					
 					if (t.position.x < touchDownX - 10 && !scrolling)
 					{
 						scrolling = true;
-						
-						if (activeClassID < (ClassPreviewPositions.Count - 1))
-						{		
-							CurrentPreviewPosition = ClassPreviewPositions[++activeClassID];
-						}
-						SetSwipeArrows();
+						StepClass(true);
 					}
 					
 					iTween.MoveTo(ShopCamera.gameObject, CurrentPreviewPosition.position, 1f);
@@ -345,6 +334,25 @@ public class WeaponShopSelection : MonoBehaviour
 				}
 			}
 		}
+	}
+	
+	// Steps the class view one class forward or back, for a swipe or a shop arrow.
+	public void StepClass(bool forward)
+	{
+		if (cameraState != CameraState.ClassView)
+			return;
+
+		if (!forward && activeClassID > 0)
+		{
+			CurrentPreviewPosition = ClassPreviewPositions[--activeClassID];
+		}
+		
+		if (forward && activeClassID < (ClassPreviewPositions.Count - 1))
+		{		
+			CurrentPreviewPosition = ClassPreviewPositions[++activeClassID];
+		}
+		SetSwipeArrows();
+		iTween.MoveTo(ShopCamera.gameObject, CurrentPreviewPosition.position, 1f);
 	}
 	
 	private void SetEquiped()
@@ -759,7 +767,7 @@ public class WeaponShopSelection : MonoBehaviour
 		}
 		
 		exitingShop = false;
-		PlayerManager.state = PlayerManager.PlayerState.Play;
+		PlayerManager.state = PlayerManager.PlayerState.Playing;
 	}
 
     private void OnExitShop(GameObject go)

@@ -1,0 +1,63 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+	[Fact]
+	public void HelpScreenShowsOncePerSavePausingPlayUntilClosed()
+	{
+		Play.Level(1);
+		Play.Do("frames 1", "move Player -6 0 0", "frames 1");
+		Assert.NotNull(Play.Find("HelpScreen1"));
+		Assert.Equal((0f, PlayerManager.PlayerState.Cutscene), (Time.timeScale, PlayerManager.state));
+		Assert.Null(Play.Find("ShopButton"));
+		Play.Do("touch 10 10");
+		Assert.Null(Play.Find("HelpScreen1"));
+		Assert.Equal((1f, PlayerManager.PlayerState.Playing), (Time.timeScale, PlayerManager.state));
+		Assert.NotNull(Play.Find("ShopButton"));
+		Play.Do("move Player 0 0 0", "frames 1", "move Player -6 0 0", "frames 1");
+		Assert.Null(Play.Find("HelpScreen1"));
+		Host.Launch(1);
+		Play.Do("frames 1", "move Player -6 0 0", "frames 1");
+		Assert.Null(Play.Find("HelpScreen1"));
+		Play.Do("move Player -6 0 8", "frames 1", "click HelpScreen2");
+		Assert.Null(Play.Find("HelpScreen2"));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void TutorialShopKeepsWeaponsAndExitLockedUntilItsButtonIsClicked()
+	{
+		Play.Level(1);
+		Play.Do("frames 1", "click ShopButton", "frames 15", "tap Item Pistol 1", "frames 2", "click ExitButton");
+		Assert.Null(WeaponShopSelection.Instance.SelectedWeapon);
+		Assert.Equal(PlayerManager.PlayerState.Shop, PlayerManager.state);
+		Assert.True(Play.Get<UILabel>("InstructionText").enabled);
+		Play.Do("click TutorialShopButton", "frames 1");
+		Assert.True(WeaponShopSelection.Instance.ExitButton.isEnabled);
+		Assert.False(Play.Get<UIButton>("TutorialShopButton").isEnabled);
+		Play.Do("tap Item Pistol 1", "frames 1");
+		Assert.Equal("Pistol 1", WeaponShopSelection.Instance.SelectedWeapon.Name);
+	}
+
+	[Fact]
+	public void ElevatorEndsTheTutorialAndLoadsTheNextLevelOnceThenTheMenu()
+	{
+		Play.Level(1, ("Last Unlocked Level", 1));
+		Play.Do("frames 1", "move Player 8 0 0", "frames 25");
+		Transform door = Play.Find("Door1").transform;
+		Assert.Equal(new Vector3(6, 0, 4), door.position);
+		Play.Do("move Player 8 0 6", "frames 50");
+		Assert.True(door.position.x > 6.5f);
+		Assert.True(Play.Get<Camera>("CutsceneCamera").enabled && !TP_Camera.Instance.camera.enabled);
+		Assert.True(Play.Get<Animation>("PlayerMesh").IsPlaying("idle"));
+		Assert.Equal(new Vector3(0, -500, 0), Play.Find("ObjectPool").transform.position);
+		Assert.Null(Play.Find("Enemy1"));
+		Play.Do("frames 40");
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.Equal((1, 3, -1), (PlayerPrefs.GetInt("Tutorial done"), PlayerPrefs.GetInt("Last Unlocked Level"), PlayerPrefs.GetInt("Checkpoint ID")));
+		Application.LoadLevel(1);
+		Play.Do("frames 2", "move Player 8 0 6", "frames 90");
+		Assert.Equal(0, Application.loadedLevel);
+	}
+}
