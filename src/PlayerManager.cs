@@ -73,10 +73,11 @@ public class PlayerManager : MonoBehaviour
 				sItem.WeaponData.AddToInventory();
 		}
 
+		int selectedID = PlayerPrefs.GetInt("Selected weapon");
 		ActiveWeaponSlot = WeaponSelection.Instance.weaponSlots[0];
 		foreach (Player_WeaponSlot slot in WeaponSelection.Instance.weaponSlots)
 		{
-			if (slot.ID == PlayerPrefs.GetInt("Selected weapon"))
+			if (slot.ID == selectedID)
 				ActiveWeaponSlot = slot;
 		}
 	}
