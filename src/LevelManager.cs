@@ -54,10 +54,9 @@ public class LevelManager : MonoBehaviour
 			return;
 		}
 
-		// Level done: the next start is a fresh one from the first objective.
+		// Level done: after the results save, the next start is a fresh one from the first objective.
 		PlayerManager.state = PlayerManager.PlayerState.Cutscene;
-		SaveGame_Helper.ResetLevelState();
-		PlayerManager.Instance.activeObjective = null;
 		LevelStats.Instance.ShowStats();
+		SaveGame_Helper.ResetLevelState();
 	}
 }
