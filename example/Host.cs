@@ -132,13 +132,18 @@ public static class Host
 		});
 	}
 
-	/// <summary>Prints the enabled cameras, visible labels, sprites, buttons, bars and rendered objects, the player state and score.</summary>
+	/// <summary>Prints the enabled cameras, visible labels (with any colour but white), sprites, buttons, bars, rendered objects,
+	/// the objective pointer, the outline widths, the player state and score.</summary>
 	public static void Show()
 	{
 		foreach (Camera c in Cameras())
 			Console.WriteLine("camera " + c.name + " at " + c.transform.position + " facing " + c.transform.forward);
 		foreach (UILabel label in All<UILabel>().Where(l => l.enabled && l.material.color.a > 0))
-			Console.WriteLine("label " + label.name + ": " + label.text);
+		{
+			Color c = label.material.color;
+			string colour = c.r == 1 && c.g == 1 && c.b == 1 ? "" : " (colour " + new Vector3(c.r, c.g, c.b).ToString().Trim('(', ')') + ")";
+			Console.WriteLine("label " + label.name + ": " + label.text + colour);
+		}
 		Console.WriteLine("sprites: " + string.Join(", ", All<UISprite>().Where(s => s.enabled).Select(s => s.spriteName)));
 		Console.WriteLine("buttons: " + string.Join(", ", All<UIButton>().Select(b => b.name + (b.isEnabled ? "" : " (disabled)"))));
 		foreach (UISlider bar in All<UISlider>().Where(s => s.enabled))
@@ -150,6 +155,11 @@ public static class Host
 			if (r.material.color.a < 1) what += " alpha " + r.material.color.a.ToString("0.##", CultureInfo.InvariantCulture);
 			Console.WriteLine("shows " + r.name + what);
 		}
+		foreach (ArrowScript pointer in All<ArrowScript>())
+			Console.WriteLine("pointer facing " + pointer.Arrow.forward);
+		float[] widths = All<Material_Helper>().SelectMany(h => h.OutlineMaterials).Select(m => m.GetFloat("_Outline")).ToArray();
+		if (widths.Length > 0)
+			Console.WriteLine("outline widths: " + string.Join(", ", widths.Select(w => w.ToString("0.###", CultureInfo.InvariantCulture))));
 		if (PlayerManager.Instance)
 			Console.WriteLine("state: " + PlayerManager.state + ", score: " + PlayerManager.Instance.CurrentScore + ", time scale: " + Time.timeScale);
 	}
