@@ -12,7 +12,6 @@ public class GooglePurchase
 
 public class GoogleSkuInfo
 {
-	public string productId;
 }
 
 public static class GoogleIAB
@@ -45,13 +44,9 @@ public static class GoogleIAB
 		Engine.Post(() =>
 		{
 			List<GooglePurchase> purchases = new List<GooglePurchase>();
-			List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
 			foreach (string sku in skus)
-			{
-				infos.Add(new GoogleSkuInfo { productId = sku });
 				if (paid.Contains(sku)) purchases.Add(new GooglePurchase { productId = sku });
-			}
-			GoogleIABManager.queryInventorySucceededEvent?.Invoke(purchases, infos);
+			GoogleIABManager.queryInventorySucceededEvent?.Invoke(purchases, new List<GoogleSkuInfo>());
 		});
 	}
 }

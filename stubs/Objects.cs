@@ -142,7 +142,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Runs the routine at once up to its first yield; the engine resumes it from then on.</summary>
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
+		public void StartCoroutine(IEnumerator routine) { Engine.StartRoutine(this, routine); }
 		public void StopAllCoroutines() { Engine.StopRoutines(this); }
 	}
 

@@ -31,9 +31,9 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f)
+		public static float GetFloat(string key)
 		{
-			if (!values.TryGetValue(key, out object v)) return defaultValue;
+			if (!values.TryGetValue(key, out object v)) return 0f;
 			return v is float f ? f : (int)v;
 		}
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
