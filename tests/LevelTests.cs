@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class LevelTests
+public class LevelTests : PlayTest
 {
 	[Fact]
 	public void LevelStartLoadsSavedProgress()

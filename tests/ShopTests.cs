@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class ShopTests
+public class ShopTests : PlayTest
 {
 	[Fact]
 	public void ShopOpensStepsBetweenClassesShowsAWeaponAndClosesBackToPlay()

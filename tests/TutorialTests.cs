@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class TutorialTests
+public class TutorialTests : PlayTest
 {
 	[Fact]
 	public void HelpScreenShowsOncePerSavePausingPlayUntilClosed()
