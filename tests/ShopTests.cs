@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,13 +19,13 @@ public class ShopTests : PlayTest
 		Play.Do("tap ArrowLeft", "frames 25", "tap Item SMG 1", "frames 30");
 		Assert.True(WeaponBuyMenu.Instance.MenuActive);
 		Assert.Equal(Play.Item("SMG 1").PreviewPosition.position, shop.ShopCamera.position);
-		Play.Do("key Space");
-		Assert.Equal(Play.Item("SMG 1").PreviewPosition.position, shop.ShopCamera.position);
 		Play.Do("click BackButton", "frames 30");
-		Assert.Equal(shop.ClassPreviewPositions[1].position, shop.ShopCamera.position);
-		Play.Do("click ExitButton", "frames 30");
+		Assert.Equal((false, shop.ClassPreviewPositions[1].position), (WeaponBuyMenu.Instance.MenuActive, shop.ShopCamera.position));
+		Play.Do("tap Item SMG 1", "frames 30", "key Space", "frames 5");
+		Assert.Equal((true, Play.Item("SMG 1").PreviewPosition.position), (WeaponBuyMenu.Instance.MenuActive, shop.ShopCamera.position));
+		Play.Do("click BackButton", "frames 30", "click ExitButton", "frames 30");
 		Assert.Equal(PlayerManager.PlayerState.Playing, PlayerManager.state);
-		Assert.True(!WeaponShopButton.Instance.InShop && TP_Camera.Instance.camera.enabled);
+		Assert.True(!WeaponShopButton.Instance.InShop && TP_Camera.Instance.camera.enabled && Play.Find("ShopButton"));
 		float time = LevelStats.Instance.LevelTime;
 		Play.Do("frames 10");
 		Assert.True(LevelStats.Instance.LevelTime > time);
@@ -34,13 +35,14 @@ public class ShopTests : PlayTest
 	[Fact]
 	public void KillsMakeWeaponsOfTheLevelsClassAvailable()
 	{
-		Play.Level(2, ("SMGKills", 15));
+		Play.Level(2, ("SMGKills", 15), ("AR class unlocked", 1), ("ARKills", 5), ("Shotgun class unlocked", 1), ("ShotgunKills", 10), ("Heavy class unlocked", 1), ("HeavyKills", 20));
 		Play.Do("frames 40");
 		Assert.Equal(1, PlayerPrefs.GetInt("SMG class unlocked"));
 		Assert.True(Play.Weapon("SMG 2").IsAvailable);
-		Assert.Contains(Play.Weapon("SMG 2"), PlayerManager.Instance.AvailableWeaponList);
+		Assert.Equal(new[] { "SMG 1", "SMG 2", "AR 1", "Shotgun 1", "Shotgun 2", "Heavy 1", "Heavy 2", "Heavy 3" }, PlayerManager.Instance.AvailableWeaponList.Select(w => w.name));
 		Assert.False(Play.Weapon("SMG 3").IsAvailable || Play.Weapon("Pistol 1").IsAvailable);
 		Assert.Equal(0.25f, Play.Item("SMG 3").UnlockProgress.localScale.x, 3);
+		Assert.Equal((0.75f, 0.5f), (Play.Item("AR 3").UnlockProgress.localScale.x, Play.Item("Shotgun 3").UnlockProgress.localScale.x));
 		Assert.Equal("New SMG unlocked", Play.Text("InfoLabel"));
 		Assert.False(Social.Progress.ContainsKey("Weapons"));
 		Play.Do("unlockall", "frames 40");
@@ -51,12 +53,11 @@ public class ShopTests : PlayTest
 	[Fact]
 	public void BuyingAWeaponPaysEquipsLoadsAndSavesIt()
 	{
-		Play.Level(2, ("Player Score", 1000));
+		Play.Level(2, ("Player Score", 200));
 		Play.OpenInShop("SMG 1", 1);
-		Assert.Equal(("1000$", "200$"), (Play.Text("CashText"), Play.Text("PriceText")));
-		Assert.Equal(0.4f, Play.Get<UISlider>("DamageBar").sliderValue, 3);
+		Assert.Equal(("200$", "200$"), (Play.Text("CashText"), Play.Text("PriceText")));
 		Play.Do("click BuyButton", "frames 1");
-		Assert.Equal((800, 200), (PlayerManager.Instance.CurrentScore, PlayerManager.Instance.MoneySpentInLevel));
+		Assert.Equal((0, 200), (PlayerManager.Instance.CurrentScore, PlayerManager.Instance.MoneySpentInLevel));
 		Assert.Same(Play.Weapon("SMG 1"), WeaponSelection.Instance.weaponSlots[1].ChildData);
 		Assert.Equal("60 / 60", Play.Text("AmmoText"));
 		Assert.Equal(1, PlayerPrefs.GetInt("SMG 1"));
@@ -81,6 +82,7 @@ public class ShopTests : PlayTest
 	{
 		Play.Level(2, ("Player Score", 1000), ("Pistol class unlocked", 1), ("PistolKills", 10));
 		Play.OpenInShop("Pistol 2", 0);
+		Assert.Equal((0.3f, 0.7f, 0.6f), (Play.Get<UISlider>("DamageBar").sliderValue, Play.Get<UISlider>("RateOfFireBar").sliderValue, Play.Get<UISlider>("AccuracyBar").sliderValue));
 		Play.Do("click BuyButton");
 		Assert.NotNull(Play.Find("ReplaceDialog"));
 		UISprite shown = Assert.Single(WeaponBuyMenu.Instance.weaponIcons, s => s.enabled);
@@ -107,6 +109,7 @@ public class ShopTests : PlayTest
 		GoogleIAB.MarkPaid("perma_pistol_2");
 		Play.Do("click PermaEquipButton", "frames 1");
 		Assert.True(Play.Item("Pistol 2").GetPermaEquipable());
+		PlayerPrefs.DeleteKey("Pistol 2PermaEquiped");
 		Play.Do("click PermaEquipButton");
 		Assert.Equal((false, true), (Play.Weapon("Pistol 1").AddOnStart, Play.Weapon("Pistol 2").AddOnStart));
 		Assert.Same(Play.Weapon("Pistol 2"), WeaponSelection.Instance.weaponSlots[0].ChildData);
