@@ -123,18 +123,21 @@ public class Targeting : MonoBehaviour {
                 } else if(targetEnemyList.Contains(col.transform))
 					targetEnemyList.Remove(col.transform);
 			}
-			if(targetEnemyList.Count>0)
+			if(targetEnemyList.Count>0) {
+				Transform closest = null;
 				foreach(Transform col in targetEnemyList) {
 					t=Vector3.Distance(myTransform.position, col.position);
 					if(t<closestDistance) {
-						// check if we've already targeted the closest one...let's not play the targeted sound again
-						if (col == targetEnemy)
-							break;
 						closestDistance = t;
-						targetEnemy = col;
-						Audio_PlayerVoiceController.instance.PlayPhrase(Audio_PlayerVoiceController.PhraseState.EnemyTargeted);
+						closest = col;
 					}
 				}
+				// check if we've already targeted the closest one...let's not play the targeted sound again
+				if (closest != null && closest != targetEnemy) {
+					targetEnemy = closest;
+					Audio_PlayerVoiceController.instance.PlayPhrase(Audio_PlayerVoiceController.PhraseState.EnemyTargeted);
+				}
+			}
 			else {
 				// if we have none, set our target to null						
 				targetEnemy = null;

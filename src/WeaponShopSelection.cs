@@ -314,7 +314,7 @@ public class WeaponShopSelection : MonoBehaviour
 				{
 					if (!scrolling)
 					{		
-						Ray ray = ShopCamera.camera.ScreenPointToRay(Input.mousePosition);
+						Ray ray = ShopCamera.camera.ScreenPointToRay(t.position);
 						RaycastHit hit;
 						
 						if (Physics.Raycast(ray, out hit))
