@@ -158,7 +158,7 @@ public class LevelStats : MonoBehaviour
 		
 		// One is added to the deaths so a level with no deaths still gives a ratio; 10 kills and 0
 		// deaths reach the default of 10.
-		if((float)PlayerManager.Instance.KillsInLevel/(float)(PlayerManager.Instance.DeathsInLevel+1) >= BestKD)
+		if((float)PlayerManager.Instance.KillsInLevel/(PlayerManager.Instance.DeathsInLevel+1) >= BestKD)
 		{
 			kills *= BestKDModifier;
 			BestKDGUI.SetActive(true);

@@ -315,19 +315,19 @@ public class SaveGame_Helper
 		// Percent toward each tier is barrels / threshold * 100, cast to long with truncation. For
 		// example, 30 barrels gives 120 for Blow_I and 12 for Blow_II. Values past 100 are passed
 		// through without clamping.
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.BarrelsDestroyed / 25f) * 100f), "Blow_I");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.BarrelsDestroyed / 250f) * 100f), "Blow_II");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.BarrelsDestroyed / 500f) * 100f), "Blow_III");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.BarrelsDestroyed / 1000f) * 100f), "Blow_IV");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.BarrelsDestroyed / 2500f) * 100f), "Blow_V");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.BarrelsDestroyed / 25f) * 100f), "Blow_I");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.BarrelsDestroyed / 250f) * 100f), "Blow_II");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.BarrelsDestroyed / 500f) * 100f), "Blow_III");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.BarrelsDestroyed / 1000f) * 100f), "Blow_IV");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.BarrelsDestroyed / 2500f) * 100f), "Blow_V");
 
 		// The same scaling applies to total kills. For example, 600 kills reports 240, 60, 24, 12
 		// and 8 across the five tiers.
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.TotalKills / 250f) * 100f), "Kills_I");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.TotalKills / 1000f) * 100f), "Kills_II");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.TotalKills / 2500f) * 100f), "Kills_III");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.TotalKills / 5000f) * 100f), "Kills_IV");
-		LevelStats.Instance.ReportAchievement((long)(((float)PlayerManager.Instance.TotalKills / 7500f) * 100f), "Kills_V");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.TotalKills / 250f) * 100f), "Kills_I");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.TotalKills / 1000f) * 100f), "Kills_II");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.TotalKills / 2500f) * 100f), "Kills_III");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.TotalKills / 5000f) * 100f), "Kills_IV");
+		LevelStats.Instance.ReportAchievement((long)((PlayerManager.Instance.TotalKills / 7500f) * 100f), "Kills_V");
 	}
 
 

@@ -86,7 +86,7 @@ public class ShopItem : MonoBehaviour
 	public void CalculateUnlockProgress(int kills) {
 		// KillsToUnlock must be non-zero or the ratio is infinite. Example: 30 of 60 kills gives
 		// ratio 0.5, so the bar shrinks to half its start width.
-		float ratio = (float)kills / (float)KillsToUnlock;
+		float ratio = (float)kills / KillsToUnlock;
 		UnlockProgress.localScale = new Vector3(progressStartLength - progressStartLength*ratio, UnlockProgress.localScale.y);
 	}
 
