@@ -164,8 +164,7 @@ public class LevelStats : MonoBehaviour
 			BestKDGUI.SetActive(true);
 		}
 		
-		int bonus = (int)(time+kills);
-		return bonus;
+		return (int)(time+kills);
 	}
 	
 	private void SaveUnlockedLevel(){

@@ -16,13 +16,9 @@ public class WeaponShopStats : MonoBehaviour
 	
 	public void AdjustStats(float damage, float rateOfFire, float accuracy)
 	{
-		float d = damage / 100;
-		float r = rateOfFire / 100;
-		float a = accuracy / 100;
-		
-		DamageMesh.sliderValue = d;
-		ROFMesh.sliderValue = r;
-		AccuracyMesh.sliderValue = a;
+		DamageMesh.sliderValue = damage / 100;
+		ROFMesh.sliderValue = rateOfFire / 100;
+		AccuracyMesh.sliderValue = accuracy / 100;
 	}
 	
 	public void EnableStats()
