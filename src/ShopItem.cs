@@ -17,8 +17,8 @@ public class ShopItem : MonoBehaviour
 	public int ROF = 50;
 	public int Acuracy = 50;
 
-	public UnityEngine.Renderer EquipedGUI;
-	public UnityEngine.Renderer PermaEquipGUI;
+	public Renderer EquipedGUI;
+	public Renderer PermaEquipGUI;
 	public Transform UnlockProgress;
 
 

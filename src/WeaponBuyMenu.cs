@@ -16,7 +16,7 @@ public class WeaponBuyMenu : MonoBehaviour {
 		}
 	}
 
-	public UnityEngine.GameObject shopPanel;
+	public GameObject shopPanel;
 	
 	public UIButton buyButton;
 	public UIButton permaEquip;
@@ -28,7 +28,7 @@ public class WeaponBuyMenu : MonoBehaviour {
 	public UISprite ReplaceWeaponIcon;
 	public UIButton ReplaceButon;
 	public UIButton CancelButon;
-	public UnityEngine.GameObject ReplaceDialogBox;
+	public GameObject ReplaceDialogBox;
 
 	public UISprite[] weaponIcons;
 

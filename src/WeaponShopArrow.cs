@@ -8,12 +8,12 @@ public class WeaponShopArrow : MonoBehaviour {
 
 public Transform WeaponShopTransform;
 
-private UnityEngine.GUITexture gui; 
+private GUITexture gui; 
 
 public bool Forward = true;
 
 	void Start () {
-		gui = GetComponent<UnityEngine.GUITexture>();
+		gui = GetComponent<GUITexture>();
 	}
 	
 	void Update () {
